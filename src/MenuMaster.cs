@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Source.Audio;
 using Assets.Source.DataControl.GameData;
-using Assets.Source.DataControl.GameData.CarPhysics;
 using Assets.Source.Masters;
 using Assets.Source.Utilities;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -60,7 +60,7 @@ namespace Assets.Source.Audio
 
             // Menu-like states get menu music and every other state gets level music; a new menu
             // state must be added here to keep menu music.
-            if (GameMaster.instance.gameState == GameMaster.GameState.GameTutorial || GameMaster.instance.gameState == GameMaster.GameState.LevelsMenu || GameMaster.instance.gameState == GameMaster.GameState.GameStart)
+            if (GameMaster.instance.gameState == GameMaster.GameState.GameTutorial || GameMaster.instance.gameState == GameMaster.GameState.LevelsMenu || GameMaster.instance.gameState == GameMaster.GameState.StartMenu)
             {
                 PLayMenuBG();
             }

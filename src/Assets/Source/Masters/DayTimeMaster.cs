@@ -27,7 +27,7 @@ namespace Assets.Source.Masters
         {
             if (GameMaster.instance.gameState == GameMaster.GameState.Play)
             {
-                if (DataContainer.instance.gameMode == DataContainer.GameMode.StoryMode)
+                if (DataContainer.instance.gameMode == DataContainer.GameModes.CAREER)
                 {
                     if (autoChange)
                         autoChange = false;

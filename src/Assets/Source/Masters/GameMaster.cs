@@ -1,17 +1,17 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Source.DataControl.Master;
-using Assets.Source.DataControl.GameData.DataContainer;
+using Assets.Source.DataControl.GameData;
 using Assets.Source.Animations;
 using Assets.Source.Missions;
 using Assets.Source.Obstacles;
 using Assets.Source.Utilities;
 using Assets.Source.Misc;
 using Assets.Source.Audio;
-using Assets.Source.DataControl.GameData.DataContainer.LevelSettings;
+using static Assets.Source.DataControl.GameData.DataContainer;
+using static Assets.Source.DataControl.GameData.DataContainer.LevelSettings;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using FUT;
 
 

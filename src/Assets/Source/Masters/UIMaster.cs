@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Assets.Source.Audio;
 using Assets.Source.DataControl.GameData;
 using Assets.Source.Utilities;
-using DG.Tweening;
-using EasyRoads3Dv3;
 using UnityEngine;
 using UnityEngine.UI;
 

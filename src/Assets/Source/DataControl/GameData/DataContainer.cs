@@ -59,6 +59,7 @@ namespace Assets.Source.DataControl.GameData
 
                 firstRun = loaded.firstRun;
                 currentLevel = loaded.currentLevel;
+                currentCar = loaded.currentCar;
                 userCash = loaded.userCash;
                 upgradesData = loaded.upgradesData;
                 controlType = loaded.controlType;
