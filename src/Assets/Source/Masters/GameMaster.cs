@@ -40,6 +40,9 @@ namespace Assets.Source.Masters
 
         [HideInInspector]
         public CargoType cargoType;
+        // One cargo prefab for each CargoType, and the logs put out for loading.
+        public GameObject[] cargoPrefabs;
+        public GameObject logsPrefab;
 
         //Game Settings
         //---------------------------------------------------
@@ -458,18 +461,20 @@ namespace Assets.Source.Masters
         void SpawnLogs()
         {
             _spawnLogsTimer = freerideSpawnLogsTimeout;          
+            StartCoroutine(SpawnLogsFreeride());
         }
         IEnumerator SpawnLogsFreeride()
         {
             yield return new WaitForEndOfFrame();
 
-            
+            Instantiate(logsPrefab);
         }
 
         IEnumerator SpawnCargo()
         {
             yield return new WaitForSeconds(1);
-            
+            cargoType = ls.cargoType;
+            cargo = Instantiate(cargoPrefabs[(int)cargoType], playerCarGO.transform.position, playerCarGO.transform.rotation);
         }
 		#endregion
 
