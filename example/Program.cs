@@ -36,7 +36,7 @@ public class Host
     public static GameObject Find(string name)
     {
         if (name == "Truck")
-            return GameMaster.instance.playerCarGO;
+            name = GameMaster.instance.playerCarGO.name;
         return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name)
             ?? throw new ArgumentException("no active object " + name);
     }

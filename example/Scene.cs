@@ -151,7 +151,7 @@ public static class Scene
         gm.checkPoints = new CheckPoint[4];
         for (int i = 0; i < 4; i++)
         {
-            gm.checkPoints[i] = Place(Obj("CheckPoint" + (i + 1), world, typeof(Collider), typeof(CheckPoint)), 50f + 100f * i, 0f, 20f).GetComponent<CheckPoint>();
+            gm.checkPoints[i] = Place(Off(Obj("CheckPoint" + (i + 1), world, typeof(Collider), typeof(CheckPoint))), 50f + 100f * i, 0f, 20f).GetComponent<CheckPoint>();
             gm.checkPoints[i].ind = i + 1;
         }
         ui.rescueCP = Obj("RescueCP", world, typeof(Collider), typeof(RescueCheckPoint));
