@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Assets.Source.DataControl.GameData;
 using UnityEngine;
 using Xunit;
@@ -41,5 +42,30 @@ public class SaveTests
         again.userCash = 7;
         again.loadContainer();
         Assert.Equal(0, again.userCash);
+    }
+
+    [Fact]
+    public void ASaveWithFewerLevelsReplacesOnlyThoseAndOneWithMoreIsWrittenAnew()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid()));
+        DataContainer WithLevels(int count, DataContainer.LevelSettings.LevelState state) => new DataContainer
+        {
+            upgradesData = new DataContainer.UpgradesData[0],
+            levelSettings = Enumerable.Range(0, count).Select(i => new DataContainer.LevelSettings { state = state, bonus = 100 + i }).ToArray(),
+        };
+        WithLevels(1, DataContainer.LevelSettings.LevelState.Clear).saveContainer();
+        var asset = WithLevels(2, DataContainer.LevelSettings.LevelState.Close);
+        asset.loadContainer();
+        Assert.Equal(DataContainer.LevelSettings.LevelState.Clear, asset.levelSettings[0].state);
+        Assert.Equal(DataContainer.LevelSettings.LevelState.Close, asset.levelSettings[1].state);
+        Assert.Equal(101, asset.levelSettings[1].bonus);
+
+        WithLevels(3, DataContainer.LevelSettings.LevelState.Clear).saveContainer();
+        asset = WithLevels(2, DataContainer.LevelSettings.LevelState.Close);
+        asset.loadContainer();
+        Assert.All(asset.levelSettings, l => Assert.Equal(DataContainer.LevelSettings.LevelState.Close, l.state));
+        asset.userCash = 5;
+        asset.loadContainer();
+        Assert.Equal(0, asset.userCash);
     }
 }
