@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Assets.Source.Animations;
 using Assets.Source.Audio;
 using Assets.Source.DataControl.GameData;
 using Assets.Source.Masters;
@@ -105,7 +106,8 @@ public class JobTests : GameTest
         Assert.StartsWith("== Loading ==", Do("click Play", "click Career", "click Buy", "click Gyro", "wait 4.5"));
         string screen = Do("wait 1");
         Assert.Contains("Message: Drive your truck", screen);
-        Assert.Contains("Message: Pass both checkpoints", Do("click Close", "click Close", "click Close"));
+        Assert.Contains("Message: Use low gear", Do("click Close"));
+        Assert.Contains("Message: Pass both checkpoints", Do("click Close", "click Close"));
         screen = Do("click Close");
         Assert.Contains("CountDown: 3", screen);
         Assert.Contains("Timer: 03:00", screen);
@@ -153,6 +155,12 @@ public class JobTests : GameTest
         Assert.Equal(Car.transform.position, cargo.transform.position);
         Assert.StartsWith("== Game ==", Do("exit CargoBarrels(Clone) Bed"));
         Assert.StartsWith("== LoseScreen ==", Do("wait 1"));
+
+        Transform arm = Car.GetComponent<Manipulator>().arm;
+        arm.localRotation = Quaternion.Euler(0f, 0f, 45f);
+        Do("click LoseRestart", "wait 7");
+        Assert.Equal(Vector3.zero, arm.localRotation.eulerAngles);
+        Assert.Single(Object.FindObjectsOfType<Collider>(), c => c.gameObject.name == "CargoBarrels(Clone)");
     }
 
     [Fact]
