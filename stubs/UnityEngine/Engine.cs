@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static int frameCount;
         internal static bool atEndOfFrame;
 
-        public static float frameStep = 0.02f;
+        internal static float frameStep = 0.02f;
         public static readonly List<Exception> errors = new List<Exception>();
 
         internal static void Report(Exception e)
@@ -96,7 +96,7 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; internal set; }
-        public static float time { get; internal set; }
+        internal static float time { get; set; }
     }
 
     public static class Debug
