@@ -51,7 +51,7 @@ public class Host
         string[] a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         try
         {
-            switch (a[0])
+            switch (a.FirstOrDefault())
             {
                 case "click":
                     var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == a[1] && b.enabled);
