@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -205,9 +206,9 @@ public static class Scene
         Btn("Cheat", garageGO, garage.ClickButtonCheat);
         garage.CameraGameObject = menu.garageCamera.gameObject;
         garage.CarList = Enumerable.Range(0, 6).Select(i => Obj("GarageTruck" + i, garageGO)).ToList();
-        garage.SpeedList = new System.Collections.Generic.List<float> { 80f, 90f, 100f, 110f, 120f, 140f };
-        garage.KList = new System.Collections.Generic.List<float> { 2f, 3f, 4f, 5f, 6f, 8f };
-        garage.CostList = new System.Collections.Generic.List<int> { 0, 2000, 5000, 10000, 20000, 40000 };
+        garage.SpeedList = new List<float> { 80f, 90f, 100f, 110f, 120f, 140f };
+        garage.KList = new List<float> { 2f, 3f, 4f, 5f, 6f, 8f };
+        garage.CostList = new List<int> { 0, 2000, 5000, 10000, 20000, 40000 };
         var upgradeGO = Off(Obj("UpgradePanel", garageGO));
         var upgrades = upgradeGO.AddComponent<UpgradeMaster>();
         Btn("Upgrades", garageGO, () => upgradeGO.SetActive(true));

@@ -48,7 +48,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
     }
 
-    [AttributeUsage(AttributeTargets.All)]
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class HideInInspector : Attribute { }
     public class SerializeField : Attribute { }
