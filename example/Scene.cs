@@ -192,10 +192,11 @@ public static class Scene
         var garageGO = Off(Obj("Garage", canvas));
         var garage = garageGO.AddComponent<GarageMenu>();
         menu.ChangeModeMenu = Off(Obj("ModeMenu", canvas));
-        Btn("Career", menu.ChangeModeMenu, () => menu.ChangeModeMenu.SetActive(false), () => garageGO.SetActive(true));
+        Btn("Career", menu.ChangeModeMenu, freeRide.ClickButtonCareer, () => menu.ChangeModeMenu.SetActive(false), () => garageGO.SetActive(true));
         Btn("FreeRide", menu.ChangeModeMenu, freeRide.ClickButtonFree, () => menu.ChangeModeMenu.SetActive(false), () => garageGO.SetActive(true));
 
-        garage.MoneyText = Label("Money", garageGO);
+        var money = Obj("Money", garageGO, typeof(Text), typeof(MoneyCounter));
+        garage.MoneyText = money.GetComponent<MoneyCounter>().moneyText = money.GetComponent<Text>();
         garage.EngineText = Label("Speed", garageGO);
         garage.BreaksText = Label("Brakes", garageGO);
         garage.TiresText = Label("Tires", garageGO);
@@ -225,11 +226,13 @@ public static class Scene
         upgrades.tiresLevelText = Label("TiresLevel", upgradeGO);
 
         ui.chooseSteeringScreen = Off(Obj("SteeringScreen", canvas));
-        Btn("Wheel", ui.chooseSteeringScreen, ui.ControlsDriveWheel, () => ui.chooseSteeringScreen.SetActive(false), garage.ClickButtonBuy);
-        Btn("Arrows", ui.chooseSteeringScreen, ui.ControlsArrows, () => ui.chooseSteeringScreen.SetActive(false), garage.ClickButtonBuy);
-        Btn("Gyro", ui.chooseSteeringScreen, ui.ControlsGyro, () => ui.chooseSteeringScreen.SetActive(false), garage.ClickButtonBuy);
+        Btn("Wheel", ui.chooseSteeringScreen, ui.ControlsDriveWheel, () => ui.kostilUIcloseWindow.SetActive(true), garage.ClickButtonBuy);
+        Btn("Arrows", ui.chooseSteeringScreen, ui.ControlsArrows, () => ui.kostilUIcloseWindow.SetActive(true), garage.ClickButtonBuy);
+        Btn("Gyro", ui.chooseSteeringScreen, ui.ControlsGyro, () => ui.kostilUIcloseWindow.SetActive(true), garage.ClickButtonBuy);
         ui.kostilUIcloseWindow = Off(Obj("CloseWindow", canvas, typeof(ClickKostil)));
-        ui.kostilUIcloseWindow.AddComponent<Button>().onClick.AddListener(() => ui.chooseSteeringScreen.SetActive(false));
+        var closeWindow = ui.kostilUIcloseWindow.AddComponent<Button>().onClick;
+        closeWindow.AddListener(() => ui.chooseSteeringScreen.SetActive(false));
+        closeWindow.AddListener(() => ui.kostilUIcloseWindow.SetActive(false));
 
         menu.tutorial = Add<Tutorial>("Tutorial", canvas);
         Off(menu.tutorial.gameObject);

@@ -16,8 +16,6 @@ public class CargoCollider : MonoBehaviour
                 if (DataContainer.instance.gameMode == DataContainer.GameModes.CAREER)
                 {
                     GameMaster.instance.CargoLost();
-                    // The component is removed so the loss is reported once.
-                    Destroy(this); // Дабы воизбежание повторений
                 }
             }
         }

@@ -10,4 +10,9 @@ public class kostilFreeRide : MonoBehaviour {
     {
         DataContainer.instance.gameMode = DataContainer.GameModes.FREERIDE;
     }
+
+    public void ClickButtonCareer ()
+    {
+        DataContainer.instance.gameMode = DataContainer.GameModes.CAREER;
+    }
 }

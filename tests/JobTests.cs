@@ -53,7 +53,8 @@ public class JobTests : GameTest
         Assert.Contains("Cost: 2000", screen);
         Assert.Contains("Brakes: BREAKS: 3", screen);
         Assert.Contains("Money: 0", screen);
-        screen = Do("click Cheat", "click Buy");
+        Assert.Contains("Money: 10000", Do("click Cheat"));
+        screen = Do("click Buy");
         Assert.Contains("Money: 8000", screen);
         Assert.Contains("Cost: GO", screen);
         Assert.Equal(1, Data.currentCar);
@@ -90,7 +91,9 @@ public class JobTests : GameTest
     public void Job05_TheFirstCareerStartAsksForControlsAndKeepsTheChoice()
     {
         Assert.StartsWith("== SteeringScreen ==", Do("click Play", "click Career", "click Buy"));
-        Assert.StartsWith("== Loading ==", Do("click Arrows"));
+        string screen = Do("click Arrows");
+        Assert.StartsWith("== Loading ==", screen);
+        Assert.DoesNotContain("CloseWindow", screen);
         Assert.Equal(DataContainer.ControlTypes.ARROW, Data.controlType);
         Assert.False(Car.steeringWheelControl);
         Assert.True(UIMaster.instance.arrows[0].activeSelf);
@@ -103,7 +106,8 @@ public class JobTests : GameTest
     [Fact]
     public void Job06_CareerStartRunsTutorialsCountdownAndPlacesTheTruck()
     {
-        Assert.StartsWith("== Loading ==", Do("click Play", "click Career", "click Buy", "click Gyro", "wait 4.5"));
+        Do("click Play", "click FreeRide", "click Buy", "wait 1", "click Pause", "click MainMenu");
+        Assert.StartsWith("== Loading ==", Do("click Career", "click Buy", "click Gyro", "wait 4.5"));
         string screen = Do("wait 1");
         Assert.Contains("Message: Drive your truck", screen);
         Assert.Contains("Message: Use low gear", Do("click Close"));
@@ -112,6 +116,7 @@ public class JobTests : GameTest
         Assert.Contains("CountDown: 3", screen);
         Assert.Contains("Timer: 03:00", screen);
         Assert.Contains("Crashes: 0 / 3", screen);
+        Assert.DoesNotContain("[Rescue]", screen);
         Assert.Equal(Active("Spawn1").transform.position, Car.transform.position);
         Assert.True(Active("CheckPoint1").activeSelf);
         Assert.Single(Object.FindObjectsOfType<CheckPoint>());
@@ -161,6 +166,7 @@ public class JobTests : GameTest
         Do("click LoseRestart", "wait 7");
         Assert.Equal(Vector3.zero, arm.localRotation.eulerAngles);
         Assert.Single(Object.FindObjectsOfType<Collider>(), c => c.gameObject.name == "CargoBarrels(Clone)");
+        Assert.StartsWith("== LoseScreen ==", Do("exit CargoBarrels(Clone) Bed", "wait 1"));
     }
 
     [Fact]
@@ -321,6 +327,10 @@ public class JobTests : GameTest
         Assert.Contains("Crashes: 1 / 3", screen);
         Assert.Contains("Cash: 1234", screen);
         Assert.Equal(new Vector3(3f, 12f, 1f), Active("MinimapMarker").transform.position);
+
+        screen = Do("click Pause", "click MainMenu", "click FreeRide", "click Buy", "wait 200");
+        Assert.StartsWith("== Game ==", screen);
+        Assert.DoesNotContain("Timer", screen);
     }
 
     [Fact]
@@ -351,12 +361,6 @@ public class JobTests : GameTest
         button.OnPointerUp(null);
         Assert.Equal(rest, button.transform.position);
 
-        UIMaster.instance.chooseSteeringScreen.SetActive(true);
-        UIMaster.instance.kostilUIcloseWindow.SetActive(true);
-        Do("wait 0.02");
-        Assert.False(UIMaster.instance.chooseSteeringScreen.activeSelf);
-        UIMaster.instance.kostilUIcloseWindow.SetActive(false);
-
         var camera = Active("GameCamera");
         Assert.Equal(13f, camera.GetComponent<RCCCarCamera>().distance);
         Assert.Equal(7f, camera.GetComponent<RCCCarCamera>().height);
@@ -380,5 +384,9 @@ public class JobTests : GameTest
         Do("enter Truck CheckPoint1", "enter Truck CheckPoint2", "enter Truck Spawn3", "click NextLevel");
         Assert.True(Active("Level2Objects").activeSelf);
         Assert.False(UIMaster.instance.setActInact.setActiveObj[0].activeSelf);
+
+        RestartGame();
+        StartCareer(1);
+        Assert.True(UIMaster.instance.setActInact.setActiveObj[1].activeSelf);
     }
 }

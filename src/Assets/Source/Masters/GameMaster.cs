@@ -354,6 +354,7 @@ namespace Assets.Source.Masters
             StopAllCoroutines();
             enableCargo = false;
             enableCrashes = false;
+            countTime = false;
             explosionGO.SetActive(false);
             if (cargo)
                 Destroy(cargo);
@@ -387,6 +388,8 @@ namespace Assets.Source.Masters
         {
             StopAllCoroutines();
             ls = DataContainer.instance.levelSettings[DataContainer.instance.currentLevel];
+            SetGameLevel(DataContainer.instance.currentLevel);
+            UIMaster.instance.setActInact.SetActiveAndInactiveObjects();
 
             enableCargo = ls.enableCargo;
             enableCrashes = ls.enableCrashes;

@@ -199,6 +199,10 @@ namespace Assets.Source.Masters
             tutorCanvas.nextState = GameMaster.GameState.LevelsMenu;
             tutorCanvas.UpdateTutorText(DataContainer.instance.freerideTutorialMessages);
             AudioMaster.instance.ButtonClick();
+            foreach (var item in timerTexts)
+            {
+                item.transform.parent.gameObject.SetActive(false);
+            }
             
             gearBoxScrollbar.onValueChanged.RemoveAllListeners();
             gearBoxScrollbar.onValueChanged.AddListener((float value) => {
