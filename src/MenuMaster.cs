@@ -220,7 +220,7 @@ public class MenuMaster : MonoBehaviour, IMessaging, ISingleton
 
         // Menus, tutorial and result screens silence the looping base sounds; other screens
         // restart them.
-        if (screen == UIStartMenu || screen == UILevelsMenu || screen == winScreen || screen == loseScreen || screen == tutorial.gameObject)
+        if (screen == UIStartMenu || screen == UILevelsMenu || screen == winScreen || screen == loseScreen || screen == tutorial.gameObject || screen == ChangeModeMenu)
         {
             if (AudioMaster.instance.basesAudios.Length > 0)
             {

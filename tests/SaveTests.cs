@@ -10,7 +10,7 @@ using Xunit;
 public class SaveTests
 {
     [Fact]
-    public void ProgressSurvivesAndABrokenSaveIsWrittenAnew()
+    public void ProgressSurvivesABrokenSaveIsWrittenAnewAndALockedOneIsKept()
     {
         string dir = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid());
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
@@ -34,6 +34,12 @@ public class SaveTests
         Assert.Equal(DataContainer.LevelSettings.LevelState.Clear, loaded.levelSettings[0].state);
 
         string file = Path.Combine(dir, "GameData.dat");
+        using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.None))
+            NewContainer().loadContainer();
+        var reread = NewContainer();
+        reread.loadContainer();
+        Assert.Equal(1234, reread.userCash);
+
         File.WriteAllText(file, "broken");
         var fresh = NewContainer();
         fresh.loadContainer();
@@ -45,7 +51,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void ASaveWithFewerLevelsReplacesOnlyThoseAndOneWithMoreIsWrittenAnew()
+    public void ASaveWithFewerOrMoreLevelsReplacesOnlyTheLevelsBothHold()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid()));
         DataContainer WithLevels(int count, DataContainer.LevelSettings.LevelState state) => new DataContainer
@@ -63,9 +69,7 @@ public class SaveTests
         WithLevels(3, DataContainer.LevelSettings.LevelState.Clear).saveContainer();
         asset = WithLevels(2, DataContainer.LevelSettings.LevelState.Close);
         asset.loadContainer();
-        Assert.All(asset.levelSettings, l => Assert.Equal(DataContainer.LevelSettings.LevelState.Close, l.state));
-        asset.userCash = 5;
-        asset.loadContainer();
-        Assert.Equal(0, asset.userCash);
+        Assert.All(asset.levelSettings, l => Assert.Equal(DataContainer.LevelSettings.LevelState.Clear, l.state));
+        Assert.Equal(2, asset.levelSettings.Length);
     }
 }

@@ -132,6 +132,7 @@ namespace Assets.Source.Audio
                 RecreateSources();
                 CreateAndPlay(BGSource, menuBGClip);
             }
+            BGSource.volume = musicVolume;
         }
 
         public void PlayGasSound()
@@ -156,8 +157,8 @@ namespace Assets.Source.Audio
             }
 
             CreateAndPlay(BGSource, levelBGClip);
-            // Level music plays quieter than musicVolume, and that setting stays on the source
-            // until RecreateSources replaces it.
+            // Level music plays quieter than musicVolume until PLayMenuBG or RecreateSources sets
+            // it back.
             BGSource.volume = 0.33f;
         }
 

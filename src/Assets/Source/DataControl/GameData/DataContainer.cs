@@ -47,8 +47,8 @@ namespace Assets.Source.DataControl.GameData
         }
 
         /// <summary>
-        /// A missing or unreadable file ends in the catch, which writes a new file from the current
-        /// asset values.
+        /// A missing or broken file ends in the catch, which writes a new file from the current
+        /// asset values; a file that could not be opened just now is kept.
         /// </summary>
         public override void loadContainer()
         {
@@ -65,11 +65,10 @@ namespace Assets.Source.DataControl.GameData
                 controlType = loaded.controlType;
 
                 // Only the level state comes from the save, the rest is taken from the asset
-                for (int i = 0; i < loaded.levelSettings.Length; i++)
+                for (int i = 0; i < loaded.levelSettings.Length && i < levelSettings.Length; i++)
                 {
                     var saved = loaded.levelSettings[i];
-                    // Loops over the saved length, so a save with more levels than the asset
-                    // throws and falls into the catch.
+                    // Saved levels beyond the asset's are left out.
                     var source = levelSettings[i];
 
                     saved.night = source.night;
@@ -95,7 +94,7 @@ namespace Assets.Source.DataControl.GameData
                 }
                 else
                 {
-                    for (int i = 0; i < loaded.levelSettings.Length; i++)
+                    for (int i = 0; i < loaded.levelSettings.Length && i < levelSettings.Length; i++)
                     {
                         levelSettings[i] = loaded.levelSettings[i];
                     }
@@ -103,11 +102,12 @@ namespace Assets.Source.DataControl.GameData
 
                 Debug.Log("<color=orange>[Load report] loaded <b>levels</b> resources</color>\npath: " + path);
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
                 // Writes the current values in place of a missing or broken save; nothing is reset
-                // first.
-                createContainerData();
+                // first. A save that could not be opened just now stays as it is.
+                if (!(e is System.IO.IOException) || e is System.IO.FileNotFoundException)
+                    createContainerData();
             }
         }
 
