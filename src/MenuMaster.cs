@@ -48,8 +48,8 @@ public class MenuMaster : MonoBehaviour, IMessaging, ISingleton
 
     void GameStateChanged(object val)
     {
-        // The event payload is boxed as object; casting through int unboxes the enum value.
-        GameMaster.GameState state = (GameMaster.GameState)(int)val;
+        // The event payload is the GameState boxed as object.
+        GameMaster.GameState state = (GameMaster.GameState)val;
         switch (state)
         {
             case GameMaster.GameState.StartMenu:

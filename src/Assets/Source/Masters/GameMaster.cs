@@ -94,7 +94,7 @@ namespace Assets.Source.Masters
         private bool carIsRolling;
         private float defMaxSpeed;
         private float defTorque;
-        [HeaderAttribute("Offroad Settings")]
+        [Header("Offroad Settings")]
         public bool diffLock;
         public bool lowGear;
         [HideInInspector]
@@ -342,9 +342,9 @@ namespace Assets.Source.Masters
             int brakes = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].brakes;
             int engine = DataContainer.instance.upgradesData[DataContainer.instance.currentCar].engine;
             playerCarGO.GetComponent<RCCCarControllerV2>().engineTorque = 
-                defaultEngineTorque + ((float)engine * defaultEngineTorque / 20f);
+                defaultEngineTorque + (engine * defaultEngineTorque / 20f);
             playerCarGO.GetComponent<RCCCarControllerV2>().brake = 
-                defaultBrakeTorque + ((float)brakes * defaultBrakeTorque / 20f);
+                defaultBrakeTorque + (brakes * defaultBrakeTorque / 20f);
             grip = 0.9f + 0.01f * tires;
         }
         //Spawning in Freeride
@@ -687,7 +687,7 @@ namespace Assets.Source.Masters
         {
             // Only invoked when a listener exists, since raising an event without subscribers
             // would throw.
-            if (onGameStateChange != default(onGameMaster))
+            if (onGameStateChange != null)
             {
                 onGameStateChange(state);
             }

@@ -146,7 +146,7 @@ namespace Assets.Source.Masters
             rccScene.steerInput = 0;
 
             // Puts the gear UI back to neutral so it matches currentGear.
-            Assets.Source.Masters.UIMaster.instance.gearBoxScrollbar.value = 0;
+            UIMaster.instance.gearBoxScrollbar.value = 0;
             rccScene.transform.position = respInfo.playerPos;
             rccScene.transform.rotation = respInfo.playerRot;
 
