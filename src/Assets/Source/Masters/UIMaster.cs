@@ -94,7 +94,6 @@ namespace Assets.Source.Masters
 
         public void StartGame()
         {
-            bool started = true;
             CraneUI.SetActive(false);
             foreach (var item in timerTexts)
             {
@@ -140,14 +139,10 @@ namespace Assets.Source.Masters
 
             ApplyControls();
 
-            if (started)
-            {
-                // Stops a countdown still running from a previous start before beginning a new
-                // one.
-                StopAllCoroutines();
-                StartCoroutine(LevelBGMusicOn());
-                started = false;
-            }
+            // Stops a countdown still running from a previous start before beginning a new
+            // one.
+            StopAllCoroutines();
+            StartCoroutine(LevelBGMusicOn());
         }
 
         IEnumerator LevelBGMusicOn() {
@@ -462,8 +457,7 @@ namespace Assets.Source.Masters
         {
             rcc = GameMaster.instance.playerCarGO.GetComponent<RCCCarControllerV2>();
             // Rounding maps the scrollbar to two positions: 0 is automatic forward, 1 is reverse.
-            int val1 = Mathf.RoundToInt(val);
-            if (val1 == 0)
+            if (Mathf.RoundToInt(val) == 0)
             {
                 rcc.changingGear = false;
                 rcc.automaticGear = true;
