@@ -49,7 +49,7 @@ public class GarageMenu : MonoBehaviour
             DataContainer.instance.resetAllToInitialValues();
         }
 
-        buyCar = new bool[6];
+        buyCar = new bool[countCar];
         // Car 0 always counts as owned whatever its saved key holds.
         buyCar[0] = true;
         buyCar[1] = PlayerPrefs.GetInt("car1") == 1 ? true : false;

@@ -20,7 +20,7 @@ namespace Assets.Source.Masters
         private bool nightNow = false;
 
         /// <summary>
-        /// In Play state, story mode mirrors the level's night flag instantly; other modes hand
+        /// In Play state, career mode mirrors the level's night flag instantly; other modes hand
         /// control to the timer.
         /// </summary>
         private void Update()
